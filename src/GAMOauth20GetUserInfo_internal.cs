@@ -311,9 +311,8 @@ namespace GeneXus.Security.API
 					if ( String.IsNullOrEmpty(StringUtil.RTrim( AV10ApplicationCliId)) )
 					{
 						// When no client id came with the request, the fourth element of the token
-						// parts array is used in its place; GeneXus collections are 1-based, so
-						// Item(3) is the third entry counting from one.
-						AV10ApplicationCliId = ((string)AV15GAMArraySpecialToken.Item(3));
+						// parts array, the client id, is used in its place; collections are 1-based.
+						AV10ApplicationCliId = ((string)AV15GAMArraySpecialToken.Item(4));
 					}
 					if ( ( AV11CacheRepository.gxTpr_Enabletracing > 0 ) || ( AV16GAMGeneralSettingSDT.gxTpr_Enabletracing > 0 ) )
 					{
@@ -336,7 +335,8 @@ namespace GeneXus.Security.API
 							}
 							if ( ( AV11CacheRepository.gxTpr_Enabletracing > 0 ) || ( AV16GAMGeneralSettingSDT.gxTpr_Enabletracing > 0 ) )
 							{
-								context.StatusMessage( "GAMTrace-&CacheRepository:"+AV11CacheRepository.ToJSonString(false, true));
+								// Only the GUID: the repository's applications carry their encryption keys.
+								context.StatusMessage( "GAMTrace-&CacheRepository:"+AV11CacheRepository.gxTpr_Guid);
 							}
 						}
 						else
@@ -498,11 +498,11 @@ namespace GeneXus.Security.API
 					AV34Session = AV29ParentSession;
 					new gamgetuserroles(context ).execute(  AV11CacheRepository,  AV34Session.gxTpr_User, out  AV40Roles) ;
 					new gamassignuserrolestosession(context ).execute(  AV11CacheRepository,  AV40Roles, ref  AV34Session) ;
-					// Session JSON goes to the trace only when tracing is on in the repository or
-					// the general settings.
+					// Only whether there is a session goes to the trace, since its JSON carries its
+					// tokens, and only when tracing is on in the repository or the general settings.
 					if ( ( AV11CacheRepository.gxTpr_Enabletracing > 0 ) || ( AV16GAMGeneralSettingSDT.gxTpr_Enabletracing > 0 ) )
 					{
-						context.StatusMessage( "GAMTrace-Application Session:"+AV34Session.ToJSonString(false, true));
+						context.StatusMessage( "GAMTrace-Application Session:"+MaskedForTrace( AV34Session.gxTpr_Token));
 					}
 				}
 				else
