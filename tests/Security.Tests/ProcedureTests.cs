@@ -1,3 +1,4 @@
+using System;
 using GeneXus.Application;
 using GeneXus.Data.NTier;
 using GeneXus.Security.API;
@@ -87,6 +88,38 @@ namespace GeneXus.Security.Tests
 			scope = "gam_user_data+gam_user_roles+openid";
 			new gamapplicationvalidscopes(context).execute(new SdtCacheRepository(context), application, "v20", ref scope, out valid, out _);
 			Assert.Equal("openid", scope);
+		}
+		[Fact]
+		public void Session_lookup_checks_the_status_and_the_user_only_when_asked( )
+		{
+			SdtCacheRepository repository = GAMDataStore.GetRepository("");
+			SdtUserSDT user = new SdtUserSDT(context) { gxTpr_Guid = Guid.NewGuid().ToString() };
+			GAMDataStore.AddUser(repository, user);
+			GAMDataStore.AddSession(repository, new SdtSessionSDT(context) { gxTpr_Token = "lookup-" + user.gxTpr_Guid, gxTpr_Status = "D", gxTpr_User = user });
+			SdtGAMGetSessionFromDBForeach_SDT find = new SdtGAMGetSessionFromDBForeach_SDT(context) { gxTpr_Sessionfromdbmode = 1, gxTpr_Token = "lookup-" + user.gxTpr_Guid };
+			long Lookup( SdtGAMGetSessionFromDBValid_SDT valid )
+			{
+				SdtSessionSDT session = new SdtSessionSDT(context);
+				new gamgetsessionfromdbandcompletews(context).execute(repository, find, valid, ref user, ref session, out _, out GXBaseCollection<SdtErrorSDT> errors);
+				Assert.Equal(find.gxTpr_Token, session.gxTpr_Token);
+				return errors.Count == 0 ? 0 : errors.Item(1).gxTpr_Code;
+			}
+			Assert.Equal(4, Lookup(new SdtGAMGetSessionFromDBValid_SDT(context) { gxTpr_Sessionstatus = true, gxTpr_Uservalid = true }));
+			Assert.Equal(6, Lookup(new SdtGAMGetSessionFromDBValid_SDT(context) { gxTpr_Uservalid = true }));
+			Assert.Equal(0, Lookup(new SdtGAMGetSessionFromDBValid_SDT(context)));
+		}
+
+		[Fact]
+		public void Impersonation_finds_the_local_user_by_name_under_the_type_name( )
+		{
+			SdtCacheRepository repository = GAMDataStore.GetRepository("");
+			string typeName = "local";
+			SdtUserSDT remote = new SdtUserSDT(context) { gxTpr_Guid = Guid.NewGuid().ToString(), gxTpr_Name = "alice" };
+			new gamsearchuserbygamremote(context).execute(repository, ref remote, "", "", false, ref typeName, out string guid, out bool exists, out _, out _);
+			Assert.False(exists);
+			new gamsearchuserbygamremote(context).execute(repository, ref remote, "", "", true, ref typeName, out guid, out exists, out _, out _);
+			Assert.True(exists);
+			Assert.Equal("7b3e2f10-4c5d-4e6f-8a9b-0c1d2e3f4a5b", guid);
 		}
 	}
 }
