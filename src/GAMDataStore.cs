@@ -26,17 +26,24 @@ namespace GeneXus.Security.API
 			List<Entry> list = new List<Entry>();
 			foreach ( JsonNode node in JsonNode.Parse(File.ReadAllText("connection.gam")).AsArray() )
 			{
+				string json = node.ToJsonString();
 				Entry entry = new Entry();
-				entry.FromJSonString(node.ToJsonString(), null);
-				entry.Repository.FromJSonString(node.ToJsonString(), null);
+				entry.FromJSonString(json, null);
+				entry.Repository.FromJSonString(json, null);
 				list.Add(entry);
 			}
 			return list;
 		}
 
+		static Entry Lookup( string repositoryGuid )
+		{
+			return entries.Find(e => StringUtil.StrCmp(e.Repository.gxTpr_Guid, repositoryGuid) == 0);
+		}
+
+		/// <summary>The entry of that repository, or an empty one that nothing else sees.</summary>
 		static Entry Find( string repositoryGuid )
 		{
-			return entries.Find(e => StringUtil.StrCmp(e.Repository.gxTpr_Guid, repositoryGuid) == 0) ?? new Entry();
+			return Lookup(repositoryGuid) ?? new Entry();
 		}
 
 		/// <summary>The repository with that GUID, the first one for an empty GUID, else null.</summary>
@@ -46,7 +53,7 @@ namespace GeneXus.Security.API
 			{
 				return entries.Count > 0 ? entries[0].Repository : null;
 			}
-			return entries.Find(e => StringUtil.StrCmp(e.Repository.gxTpr_Guid, repositoryGuid) == 0)?.Repository;
+			return Lookup(repositoryGuid)?.Repository;
 		}
 
 		public static List<SdtUserSDT> Users( SdtCacheRepository repository )
@@ -84,7 +91,11 @@ namespace GeneXus.Security.API
 		/// <summary>The user record with that GUID, else null.</summary>
 		public static SdtUserSDT User( SdtCacheRepository repository, string userGuid )
 		{
-			return Users(repository).Find(u => !string.IsNullOrEmpty(StringUtil.RTrim(userGuid)) && StringUtil.StrCmp(u.gxTpr_Guid, userGuid) == 0);
+			if ( string.IsNullOrEmpty(StringUtil.RTrim(userGuid)) )
+			{
+				return null;
+			}
+			return Users(repository).Find(u => StringUtil.StrCmp(u.gxTpr_Guid, userGuid) == 0);
 		}
 	}
 }
