@@ -24,8 +24,8 @@ namespace GeneXus.Security.API
 		public gamssorestvalidclientapplicationaccesstoken( IGxContext context )
 		{
 			DisconnectAtCleanup = true;
-			// A cloned context makes the connections belong to the caller, and IsMain false keeps
-			// cleanup from closing them.
+			// A cloned context opens its own connections, so DisconnectAtCleanup has cleanup close
+			// them even though IsMain is false.
 			this.context = context.UtlClone();
 			IsMain = false;
 		}
@@ -539,12 +539,19 @@ namespace GeneXus.Security.API
 					AV12AuthenticationTypeName = AV11AuthenticationType.gxTpr_Name;
 				}
 			}
+			else
+			{
+				AV15Error = new SdtErrorSDT(context);
+				AV15Error.gxTpr_Code = 24;
+				AV15Error.gxTpr_Message = GeneXus.Programs.genexussecuritycommon.gxdomaingamerrormessages.getDescription(context,(long)(AV15Error.gxTpr_Code));
+				AV16Errors.Add(AV15Error, 0);
+			}
 		}
 
 		public override void cleanup( )
 		{
 			CloseOpenCursors();
-			if ( IsMain )
+			if ( IsMain || DisconnectAtCleanup )
 			{
 				context.CloseConnections();
 			}

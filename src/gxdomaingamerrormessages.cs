@@ -15,6 +15,7 @@ namespace GeneXus.Programs.genexussecuritycommon
 			{ 5, "The user was rejected." },
 			{ 6, "The user is not active or has been deleted." },
 			{ 7, "The user has no GUID." },
+			{ 24, "The authentication type is not valid." },
 			{ 39, "The application was not found." },
 			{ 48, "The HTTP method is not allowed." },
 			{ 98, "The user GUID differs from the one of the token." },

@@ -99,6 +99,9 @@ namespace GeneXus.Security.Tests
 			Assert.Equal(240, Error(webOff, Carol, Application("ssoclient")));
 			Assert.Equal(114, Error(repository, Active, Application("ssoclient")));
 			Assert.Equal(98, Error(repository, Erin, Application("ssoclient")));
+			SdtApplicationSDT unknownType = Application("ssoclient");
+			unknownType.gxTpr_Ssorestuserauthenticationtypename = "nosuchtype";
+			Assert.Equal(24, Error(repository, Dave, unknownType));
 			Assert.Equal(122, Error(repository, Unknown, Application("ssoclient")));
 			Assert.Equal(270, Error(repository, Unknown, Application("ssoclient", "http://127.0.0.1:1")));
 		}
